@@ -61,17 +61,17 @@ namespace System.Windows.Controls {
 	namespace Extensions {
 		static class MessageBoxButtonsExtension {
 			public static MessageBoxResult ToDialogResult(this MessageBoxButton buttons, MessageBoxResult defaultResult) {
-				Func<MessageBoxResult> defaultResulProvider;
+				Func<MessageBoxResult> defaultResultProvider;
 				switch (buttons) {
-					case MessageBoxButton.OK: defaultResulProvider = () => MessageBoxResult.OK; break;
-					case MessageBoxButton.OKCancel: defaultResulProvider = () => MessageBoxResult.Cancel == defaultResult ? MessageBoxResult.Cancel : MessageBoxResult.OK; break;
-					case MessageBoxButton.YesNo: defaultResulProvider = () => MessageBoxResult.No == defaultResult ? MessageBoxResult.No : MessageBoxResult.Yes; break;
+					case MessageBoxButton.OK: defaultResultProvider = () => MessageBoxResult.OK; break;
+					case MessageBoxButton.OKCancel: defaultResultProvider = () => MessageBoxResult.Cancel == defaultResult ? MessageBoxResult.Cancel : MessageBoxResult.OK; break;
+					case MessageBoxButton.YesNo: defaultResultProvider = () => MessageBoxResult.No == defaultResult ? MessageBoxResult.No : MessageBoxResult.Yes; break;
 					// Only No or Cancel are kept; any other default, such as OK, gives Yes.
-					case MessageBoxButton.YesNoCancel: defaultResulProvider = () => MessageBoxResult.No == defaultResult ? MessageBoxResult.No : MessageBoxResult.Cancel == defaultResult ? MessageBoxResult.Cancel : MessageBoxResult.Yes; break;
+					case MessageBoxButton.YesNoCancel: defaultResultProvider = () => MessageBoxResult.No == defaultResult ? MessageBoxResult.No : MessageBoxResult.Cancel == defaultResult ? MessageBoxResult.Cancel : MessageBoxResult.Yes; break;
 					// Unknown button sets return defaultResult unchanged.
 					default: return defaultResult;
 				}
-				return defaultResulProvider();
+				return defaultResultProvider();
 			}
 
 			/// <summary>
