@@ -75,10 +75,10 @@ namespace System.Windows.Controls {
 			}
 
 			/// <summary>
-			/// An OK-only box always gets id 2 whatever the result; for other button sets the
+			/// An OK-only box always gets the Cancel id, 2, whatever the result; for other button sets the
 			/// MessageBoxResult value itself is sent as the dialog button id.
 			/// </summary>
-			public static int ToDialogButtonId(this MessageBoxResult result, MessageBoxButton buttons) { return buttons == MessageBoxButton.OK ? 2 : (int)result; }
+			public static int ToDialogButtonId(this MessageBoxResult result, MessageBoxButton buttons) { return buttons == MessageBoxButton.OK ? (int)MessageBoxResult.Cancel : (int)result; }
 		}
 	}
 }
