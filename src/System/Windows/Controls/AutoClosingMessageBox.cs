@@ -27,13 +27,11 @@ namespace System.Windows.Controls {
 		}
 
 		public static MessageBoxResult Show(string text, string caption =null, int timeout =5000, MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxResult defaultResult = MessageBoxResult.None) {
-			var instance = new AutoClosingMessageBox(caption, timeout, (capt, btns) => MessageBox.Show(text, capt, btns), buttons, defaultResult);
-			return instance.result;
+			return new AutoClosingMessageBox(caption, timeout, (capt, btns) => MessageBox.Show(text, capt, btns), buttons, defaultResult).result;
 		}
 
 		public static MessageBoxResult Show(Window owner, string text, string caption = null, int timeout = 5000, MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxResult defaultResult = MessageBoxResult.None) {
-			var instance = new AutoClosingMessageBox(caption, timeout, (capt, btns) => MessageBox.Show(owner, text, capt, btns), buttons, defaultResult);
-			return instance.result;
+			return new AutoClosingMessageBox(caption, timeout, (capt, btns) => MessageBox.Show(owner, text, capt, btns), buttons, defaultResult).result;
 		}
 
 		public static IAutoClosingMessageBox Factory(Func<string, MessageBoxButton, MessageBoxResult> showMethod, string caption = null) {
